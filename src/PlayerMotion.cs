@@ -9,6 +9,24 @@ using System.Collections;
 public class PlayerMotion : BaseMotion , ButtonEventListener , JoystickEventListener{
 	
 	/** キャラクターの動き */
+	protected const int UP = RUN_UP;
+	protected const int RIGHT_UP = RUN_RIGHT_UP;
+	protected const int RIGHT = RUN_RIGHT;
+	protected const int RIGHT_DOWN = RUN_RIGHT_DOWN;
+	protected const int DOWN = RUN_DOWN;
+	protected const int LEFT_DOWN = RUN_LEFT_DOWN;
+	protected const int LEFT = RUN_LEFT;
+	protected const int LEFT_UP = RUN_LEFT_UP;
+	
+	protected const int MUP = WALK_UP;
+	protected const int MRIGHT_UP = WALK_RIGHT_UP;
+	protected const int MRIGHT = WALK_RIGHT;
+	protected const int MRIGHT_DOWN = WALK_RIGHT_DOWN;
+	protected const int MDOWN = WALK_DOWN;
+	protected const int MLEFT_DOWN = WALK_LEFT_DOWN;
+	protected const int MLEFT = WALK_LEFT;
+	protected const int MLEFT_UP = WALK_LEFT_UP;
+	
 	protected const int JUMP_RIGHT_UP = 22;
 	protected const int JUMP_RIGHT = 23;
 	protected const int JUMP_RIGHT_DOWN = 24;
