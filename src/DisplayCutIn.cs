@@ -65,8 +65,9 @@ public class DisplayCutIn : MonoBehaviour
     void Update()
     {
         // The renderer is disabled only after the Go clip has finished. DispTimeUp turns it back
-        // on, so this fires once rather than every frame after time-up.
-        if (!this.gameObject.renderer.enabled && Params.timeUp)
+        // on, and ChangeScene disables the animation, so this fires once rather than again after
+        // the result.
+        if (!this.gameObject.renderer.enabled && Params.timeUp && anim.enabled)
         {
             DispTimeUp();
         }

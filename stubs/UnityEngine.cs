@@ -35,6 +35,9 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit: the run ends.</summary>
         public static bool quit;
 
+        /// <summary>Every object of the loaded level, in the order they were made.</summary>
+        public static GameObject[] Objects { get { return objects.ToArray(); } }
+
         /// <summary>Prints one line, behind the game time.</summary>
         public static void Print(string line)
         {
@@ -205,7 +208,8 @@ namespace UnityEngine
 
         /// <summary>
         /// Trigger messages: box colliders that overlap, where one is a trigger and one side has a
-        /// Rigidbody, send OnTriggerEnter, then OnTriggerStay each frame, then OnTriggerExit to both sides.
+        /// Rigidbody, send OnTriggerEnter, then OnTriggerStay each frame, then OnTriggerExit to both sides;
+        /// the exits of a step go first.
         /// </summary>
         private static void Physics()
         {
@@ -236,14 +240,12 @@ namespace UnityEngine
                     }
                 }
             }
-            foreach ((Collider a, Collider b) in order) {
-                string message = touching.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter";
-                Notify(a, b, message);
-            }
             foreach ((Collider a, Collider b) in touching)
                 if (!found.Contains((a, b)) && !a.destroyed && !b.destroyed
                     && a.gameObject.activeInHierarchy && b.gameObject.activeInHierarchy)
                     Notify(a, b, "OnTriggerExit");
+            foreach ((Collider a, Collider b) in order)
+                Notify(a, b, touching.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter");
             touching = found;
         }
 

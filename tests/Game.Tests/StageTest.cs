@@ -1,0 +1,88 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Builds Stage1 as the start does and plays input scripts on it; what the game prints is kept in Output.
+/// </summary>
+public abstract class StageTest : IDisposable
+{
+    private readonly TextWriter console = Console.Out;
+    protected readonly StringWriter Output = new StringWriter();
+
+    protected StageTest() : this(false)
+    {
+    }
+
+    protected StageTest(bool auto)
+    {
+        Console.SetOut(Output);
+        Stage1.Auto = auto;
+        Engine.Register("Stage1", Stage1.Build);
+        Engine.Load("Stage1");
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(console);
+    }
+
+    /// <summary>Runs input script lines, as the start reads them.</summary>
+    protected static void Play(params string[] lines)
+    {
+        Script.Run(new StringReader(string.Join("\n", lines)));
+    }
+
+    protected static GameObject Find(string name)
+    {
+        foreach (GameObject go in Engine.Objects)
+            if (go.name == name && go.activeInHierarchy)
+                return go;
+        return null;
+    }
+
+    protected static void Put(GameObject go, float x, float y)
+    {
+        go.transform.localPosition = new Vector3(x, y, 0);
+    }
+
+    protected static string Clip(GameObject go)
+    {
+        tk2dAnimatedSprite anim = go.GetComponent<tk2dAnimatedSprite>();
+        return anim.clips[anim.clipId].name;
+    }
+
+    protected static string SpriteOf(string name)
+    {
+        tk2dSprite sprite = Find(name).GetComponent<tk2dSprite>();
+        return sprite.spriteNames[sprite.spriteId];
+    }
+
+    /// <summary>
+    /// Puts the player this far ahead of the target's facing (behind when negative) and runs a frame;
+    /// ahead, it first waits for the target to walk, as it may be setting a trap.
+    /// </summary>
+    protected static void Ahead(GameObject target, float ahead)
+    {
+        for (int i = 0; i < 150 && !Clip(target).StartsWith("WALK_") && ahead > 0; i++)
+            Play("wait 0.05");
+        Vector3 at = target.transform.localPosition;
+        float angle = target.GetComponent<TargetAI>().GetDirection() * 45 * Mathf.PI / 180;
+        Put(Stage1.Player, at.x + ahead * Mathf.Sin(angle), at.y + ahead * Mathf.Cos(angle));
+        Play("wait 0.05");
+    }
+
+    /// <summary>After the whistle: picks up the Shovel and digs a hole at (1.4, 0.6), then steps off it.</summary>
+    protected static GameObject DigHole()
+    {
+        Play("wait 2");
+        Put(Stage1.Player, 1.2f, 0.6f);
+        Play("wait 0.2");
+        Put(Stage1.Player, 1.4f, 0.6f);
+        Play("hold 3 X", "hold 0.6 DownArrow");
+        return Find("TrapHole(Clone)");
+    }
+}
