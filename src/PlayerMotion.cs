@@ -369,10 +369,43 @@ public class PlayerMotion : BaseMotion , ButtonEventListener , JoystickEventList
 		// still blocked during the wait.
 		yield return new WaitForSeconds(0.4f);
 		cirStatus = CIRCLE_JUMP;
+		jumpDist = GetCircleAction(targetCirObj).GetDistance();
+		moveDist = 0;
 	}
 	
 	/** 継続処理 */
 	private void Update () {
+		
+		// ジャンプ中でなければ、または着地していれば何もしない
+		if(cirStatus != CIRCLE_JUMP || moveDist >= jumpDist)return;
+		
+		// 向いている方向へサークルと同じ速さ（毎秒2）で移動する。0 が上、45度ずつ時計回り
+		float length = Time.deltaTime * 2;
+		moveDist += length;
+		Vector3 tmpPos = transform.localPosition;
+		tmpPos.x += length * Mathf.Sin(MathUtil.DigToRad(direction * 45));
+		tmpPos.y += length * Mathf.Cos(MathUtil.DigToRad(direction * 45));
+		transform.localPosition = tmpPos;
+		
+		if(moveDist < jumpDist)return;
+		
+		// 着地：接触しているターゲットを会得判定する（捕まえて消えたターゲットは飛ばす）
+		bool caught = false;
+		foreach(GameObject obj in targetList) {
+			if(obj != null && ((TargetAI)obj.GetComponent("TargetAI")).CatchUpJudge())
+				caught = true;
+		}
+		if(caught) {
+			PlayCatchSe();
+			PlayMotion(WIN);
+		}else {
+			PlayNoCatchSe();
+			PlayMotion(FALL);
+		}
+		Destroy(targetCirObj);
+		
+		// 一定時間後に動けるように戻す
+		StartCoroutine(ClearDamageState());
 	}
 	
 	/// <summary>

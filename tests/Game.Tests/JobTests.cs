@@ -18,6 +18,55 @@ public class JobTests : StageTest
     }
 
     [Fact]
+    public void ZThrowsTheCircleAndThePlayerJumpsToItAndLands()
+    {
+        Play("wait 2", "hold 0.2 RightArrow", "hold 0.5 Z");
+        GameObject circle = Find("TargetCircle(Clone)");
+        Vector3 from = Stage1.Player.transform.localPosition;
+        Assert.Equal(from.y + 0.3f, circle.transform.localPosition.y, 3);
+        Assert.InRange(circle.transform.localPosition.x - from.x, 1.0f, 1.5f);
+        Play("wait 1.5");
+        Assert.Equal(circle.transform.localPosition.x, Stage1.Player.transform.localPosition.x, 2);
+        Assert.Equal(from.y, Stage1.Player.transform.localPosition.y, 3);
+        Assert.Equal("FALL", Clip(Stage1.Player));
+        Assert.Contains("sound Player Se/ActJump", Output.ToString());
+        Assert.Contains("sound Player Se/ActFallDown", Output.ToString());
+        Assert.True(circle == null);
+
+        Play("hold 0.3 LeftArrow");
+        Assert.Equal("FALL", Clip(Stage1.Player));
+        Play("wait 1.2", "hold 0.3 LeftArrow");
+        Assert.Equal("RUN_LEFT", Clip(Stage1.Player));
+    }
+
+    [Fact]
+    public void LandingOnATargetCatchesItAndTheRoundEndsInCongratulations()
+    {
+        Play("wait 2", "hold 0.2 RightArrow");
+        for (int i = 0; i < 6 && !Params.catchUp1; i++) {
+            Play("wait 2.1");
+            JumpOnto(Stage1.Maki);
+        }
+        Assert.True(Params.catchUp1);
+        Assert.Equal("WIN", Clip(Stage1.Player));
+        Assert.Contains("sound Player Se/ActCutIn", Output.ToString());
+        Assert.Contains("sound Maki Voice/Maki/Getting", Output.ToString());
+        Assert.Equal("TargetIcon/0x3", SpriteOf("TimerIcon1"));
+        Assert.Equal("MAKI", Clip(Find("GetAnim(Clone)")));
+        Assert.DoesNotContain("Voice/Mitsuyo/Dush", Output.ToString());
+        Play("wait 3");
+        Assert.Contains("sound Mitsuyo Voice/Mitsuyo/Dush", Output.ToString());
+        Assert.True(Stage1.Maki == null);
+
+        PlayUntil(64.7f);
+        Assert.Equal("Congratu", Clip(Find("CutIn")));
+        PlayUntil(71);
+        Assert.Equal("AVERAGE FPS = 30.00", Find("FpsResult").GetComponent<tk2dTextMesh>().text);
+        Assert.True(Engine.quit);
+        Assert.Null(Find("ContOrExit"));
+    }
+
+    [Fact]
     public void AnItemIsPickedUpAndSwappedForTheNext()
     {
         GameObject shovel = Find("Shovel");

@@ -24,6 +24,16 @@ public class RuleTests : StageTest
     }
 
     [Fact]
+    public void ACatchTryAboveThirtyCostsFifteenLife()
+    {
+        Play("wait 2", "hold 0.2 RightArrow");
+        JumpOnto(Stage1.Maki);
+        Assert.False(Params.catchUp1);
+        Assert.Equal("FALL", Clip(Stage1.Player));
+        Assert.Equal("TargetLife/0x1", SpriteOf(Stage1.Maki.transform.GetChild(0).gameObject));
+    }
+
+    [Fact]
     public void TrapDamageLeavesTheLastFiveLife()
     {
         DigHole();

@@ -11,6 +11,7 @@ using Xunit;
 public abstract class StageTest : IDisposable
 {
     private readonly TextWriter console = Console.Out;
+    private readonly float loaded;
     protected readonly StringWriter Output = new StringWriter();
 
     protected StageTest() : this(false)
@@ -23,6 +24,7 @@ public abstract class StageTest : IDisposable
         Stage1.Auto = auto;
         Engine.Register("Stage1", Stage1.Build);
         Engine.Load("Stage1");
+        loaded = Time.time;
     }
 
     public void Dispose()
@@ -34,6 +36,12 @@ public abstract class StageTest : IDisposable
     protected static void Play(params string[] lines)
     {
         Script.Run(new StringReader(string.Join("\n", lines)));
+    }
+
+    /// <summary>Runs until this many game seconds after the stage was built.</summary>
+    protected void PlayUntil(float seconds)
+    {
+        Script.Frames(loaded + seconds - Time.time);
     }
 
     protected static GameObject Find(string name)
@@ -57,7 +65,12 @@ public abstract class StageTest : IDisposable
 
     protected static string SpriteOf(string name)
     {
-        tk2dSprite sprite = Find(name).GetComponent<tk2dSprite>();
+        return SpriteOf(Find(name));
+    }
+
+    protected static string SpriteOf(GameObject go)
+    {
+        tk2dSprite sprite = go.GetComponent<tk2dSprite>();
         return sprite.spriteNames[sprite.spriteId];
     }
 
@@ -73,6 +86,18 @@ public abstract class StageTest : IDisposable
         float angle = target.GetComponent<TargetAI>().GetDirection() * 45 * Mathf.PI / 180;
         Put(Stage1.Player, at.x + ahead * Mathf.Sin(angle), at.y + ahead * Mathf.Cos(angle));
         Play("wait 0.05");
+    }
+
+    /// <summary>
+    /// Throws the circle for 0.3 s and puts the target where the player will land, just before it lands;
+    /// returns just after the landing.
+    /// </summary>
+    protected static void JumpOnto(GameObject target)
+    {
+        Play("hold 0.3 Z", "wait 0.6");
+        Vector3 circle = Find("TargetCircle(Clone)").transform.localPosition;
+        Put(target, circle.x, circle.y - 0.3f);
+        Play("wait 0.4");
     }
 
     /// <summary>After the whistle: picks up the Shovel and digs a hole at (1.4, 0.6), then steps off it.</summary>
