@@ -1,5 +1,6 @@
 // The start: does the host's part, what the Unity player and the scene would do, and no more. It builds
-// Stage1, runs frames at 30 a game second and feeds keys, joystick drags and taps from an input script.
+// Stage1, runs frames at 30 a game second and feeds keys, joystick drags and taps from an input script;
+// "device URL" calls the device functions once.
 using System;
 using System.IO;
 using UnityEngine;
@@ -8,6 +9,8 @@ public static class Program
 {
     public static int Main(string[] args)
     {
+        if (args.Length > 0 && args[0] == "device")
+            return Device(args[1]);
         int first = 0;
         if (args.Length > 0 && args[0] == "--auto") {
             Stage1.Auto = true;
@@ -17,6 +20,25 @@ public static class Program
         Engine.Register("Stage1", Stage1.Build);
         Engine.Load("Stage1");
         Script.Run(input);
+        return 0;
+    }
+
+    /// <summary>Makes an AndroidManager and calls each of its methods once, printing what each returns.</summary>
+    static int Device(string url)
+    {
+        DeviceInterface device = new AndroidManager();
+        Engine.Print("GetVersion = " + device.GetVersion());
+        Engine.Print("GetDeviceId = " + device.GetDeviceId());
+        Engine.Print("GetMacAddress = " + device.GetMacAddress());
+        Engine.Print("GetSdPath = " + device.GetSdPath());
+        Engine.Print("HasReqSize(1) = " + device.HasReqSize(1));
+        Engine.Print("HasReqSize(100000000) = " + device.HasReqSize(100000000));
+        Engine.Print("CanConnectNW = " + device.CanConnectNW());
+        device.StartWebBrowser(url);
+        device.StartUninstaler();
+        device.Log("device check");
+        device.GC();
+        Engine.Print("GetModel = " + device.GetModel());
         return 0;
     }
 }
@@ -99,7 +121,7 @@ public static class Script
         Engine.Print("tap " + name + ": no such button");
     }
 
-    /// <summary>Every active object with an enabled renderer: path, local position, and what it shows.</summary>
+    /// <summary>Every active object with an enabled renderer: path, local position (and scale), and what it shows.</summary>
     static void PrintScreen()
     {
         foreach (GameObject go in Engine.Objects) {
@@ -108,7 +130,9 @@ public static class Script
             string path = go.name;
             for (Transform t = go.transform.parent; t != null; t = t.parent)
                 path = t.name + "/" + path;
-            Engine.Print("screen " + path + " " + go.transform.localPosition + " " + Shows(go));
+            Vector3 scale = go.transform.localScale;
+            Engine.Print("screen " + path + " " + go.transform.localPosition
+                + (scale.x != 1 || scale.y != 1 || scale.z != 1 ? " scale " + scale : "") + " " + Shows(go));
         }
     }
 

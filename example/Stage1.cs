@@ -145,6 +145,7 @@ public static class Stage1
             Sprite(Obj(marker, rader, 0, 0, -0.1f), new[] { "Rader" + marker }, 0);
 
         GameObject footer = Obj("DispFooter", hud, 0, -0.5f, 0);
+        Sprite(footer, new[] { "FooterBar" }, 0);
         footer.AddComponent<DisplayFooter>().targetGetAnims = getAnim;
         string[] nameSprites = Names("TargetName/0x", 6);
         string[] iconSprites = Names("TargetIcon/0x", 12);
@@ -157,10 +158,12 @@ public static class Stage1
             Sprite(Obj("TimerNum" + i, footer, -0.08f + 0.05f * i, 0, 0), digits, 0);
 
         GameObject header = Obj("DispHeader", hud, 0, 0.5f, 0);
+        Sprite(header, new[] { "HeaderBar" }, 0);
         header.AddComponent<DisplayHeader>().stage = 1;
         Sprite(Obj("StageNum", header, 0, 0, 0), Names("StageNum/0x", 3), 0);
 
         GameObject status = Obj("PlayerStatus", hud, -0.55f, 0.35f, 0);
+        Sprite(status, new[] { "StatusFrame" }, 0);
         status.AddComponent<PlayerStatus>();
         Sprite(Obj("ItemIcon", status, 0, 0, 0), new[] { "Shovel", "Rope" }, 0);
         for (int i = 1; i <= 3; i++)
