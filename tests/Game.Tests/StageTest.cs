@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -25,6 +26,11 @@ public abstract class StageTest : IDisposable
         Engine.Register("Stage1", Stage1.Build);
         Engine.Load("Stage1");
         loaded = Time.time;
+        // The game's choices are random; the tests fix them, so that each run plays the same.
+        UnityEngine.Random.seed = 1;
+        foreach (GameObject target in new[] { Stage1.Maki, Stage1.Nana })
+            typeof(BaseMotion).GetField("r", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(target.GetComponent<TargetAI>(), new System.Random(1));
     }
 
     public void Dispose()
@@ -44,12 +50,14 @@ public abstract class StageTest : IDisposable
         Script.Frames(loaded + seconds - Time.time);
     }
 
+    /// <summary>The newest active object of the name.</summary>
     protected static GameObject Find(string name)
     {
+        GameObject found = null;
         foreach (GameObject go in Engine.Objects)
             if (go.name == name && go.activeInHierarchy)
-                return go;
-        return null;
+                found = go;
+        return found;
     }
 
     protected static void Put(GameObject go, float x, float y)
