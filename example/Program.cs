@@ -1,6 +1,6 @@
 // The start: does the host's part, what the Unity player and the scene would do, and no more. It builds
 // Stage1, runs frames at 30 a game second and feeds keys, joystick drags and taps from an input script;
-// "device URL" calls the device functions once.
+// "device URL" calls the device functions once; "editor TILES.csv WALLS.csv" runs the editor builders.
 using System;
 using System.IO;
 using UnityEngine;
@@ -11,6 +11,8 @@ public static class Program
     {
         if (args.Length > 0 && args[0] == "device")
             return Device(args[1]);
+        if (args.Length > 0 && args[0] == "editor")
+            return Editor.Run(args[1], args[2]);
         int first = 0;
         if (args.Length > 0 && args[0] == "--auto") {
             Stage1.Auto = true;
