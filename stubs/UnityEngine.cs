@@ -449,8 +449,6 @@ namespace UnityEngine
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
         public Renderer renderer { get { return gameObject.renderer; } }
-        public AudioSource audio { get { return gameObject.audio; } }
-        public Collider collider { get { return gameObject.collider; } }
         public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
         public GUITexture guiTexture { get { return gameObject.guiTexture; } }
 
