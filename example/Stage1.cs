@@ -97,7 +97,7 @@ public static class Stage1
         mitsuyoAI.targetPointPrefab = pointPrefab;
         mitsuyoAI.targetPointList = points;
 
-        foreach (GameObject target in new[] { Maki, Nana, makiCopy, nanaCopy }) {
+        foreach (GameObject target in new[] { Maki, Nana }) {
             TargetAI ai = target.GetComponent<TargetAI>();
             ai.no = target == Nana ? 2 : 1;
             ai.item = target == Nana ? shovel : rope;
@@ -105,10 +105,8 @@ public static class Stage1
             ai.waterPoint = water;
             ai.recoveryEffect = recovery;
             ai.sweatPrefab = sweat;
-            if (target == Maki || target == Nana) {
-                ai.player = Player;
-                ai.mitsuyo = Mitsuyo;
-            }
+            ai.player = Player;
+            ai.mitsuyo = Mitsuyo;
         }
         if (Auto) {
             PlayerAI autopilot = Player.AddComponent<PlayerAI>();
