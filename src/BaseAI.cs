@@ -106,6 +106,8 @@ public class BaseAI : BaseMotion {
 					ang -= 360;
 				// 指定された角度との差を求め、現在の最小角度と比較する
 				float diff = Mathf.Abs(angle - ang);
+				if (diff > 180)
+					diff = 360 - diff;
 				if (diff < min) {
 					min = diff;
 					newtp = tpl;

@@ -13,6 +13,8 @@ public class DisplayFooter : MonoBehaviour
     tk2dSprite targetIcon2;
     int icon1Id;
     int icon2Id;
+    string name1;
+    string name2;
 
     float passTime = 0;
     int zeroId;
@@ -24,9 +26,9 @@ public class DisplayFooter : MonoBehaviour
     {
         if (Config.GUI_VISIBLE)
         {
-            // Unset target names fall back to these defaults for the labels and icons.
-            string name1 = (Params.targetName1 == null) ? "MAKI" : Params.targetName1;
-            string name2 = (Params.targetName2 == null) ? "NANA" : Params.targetName2;
+            // Unset target names fall back to these defaults for the labels, icons and get animations.
+            name1 = (Params.targetName1 == null) ? "MAKI" : Params.targetName1;
+            name2 = (Params.targetName2 == null) ? "NANA" : Params.targetName2;
 
             for (int i = 0; i < this.gameObject.transform.GetChildCount(); i++)
             {
@@ -115,13 +117,13 @@ public class DisplayFooter : MonoBehaviour
             catchUp1 = true;
             // The caught variant of an icon is the next sprite id after the normal one.
             targetIcon1.spriteId = icon1Id + 1;
-            DispGetAnim(Params.targetName1);
+            DispGetAnim(name1);
         }
         else if (!catchUp2 && Params.catchUp2)
         {
             catchUp2 = true;
             targetIcon2.spriteId = icon2Id + 1;
-            DispGetAnim(Params.targetName2);
+            DispGetAnim(name2);
         }
     }
 

@@ -454,7 +454,7 @@ public class PlayerMotion : BaseMotion , ButtonEventListener , JoystickEventList
 	
 		// ホイッスルがなっていないまたはゲームオーバー中は処理をスルー
 		if(!Params.whistle || Params.failed || Params.timeUp || 
-			IsDamaging() || cirStatus != CIRCLE_NONE || trapping)return;
+			IsDamaging() || cirStatus != CIRCLE_NONE || trapping || trapPgsObj != null)return;
 
 		// 何かしらのアイテムを持っているときだけ使える
 		if(Params.item != null) {

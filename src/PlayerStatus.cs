@@ -64,6 +64,7 @@ public class PlayerStatus : MonoBehaviour {
 		// アイテム画像表示制御
 		if(Params.item == null){
 			SetDisp(false);
+			nowItem = null;
 		}else if(Params.item != nowItem){
 			SetDisp(true);
 			nowItem = Params.item;

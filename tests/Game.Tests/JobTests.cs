@@ -42,12 +42,7 @@ public class JobTests : StageTest
     [Fact]
     public void LandingOnATargetCatchesItAndTheRoundEndsInCongratulations()
     {
-        Play("wait 2", "hold 0.2 RightArrow");
-        for (int i = 0; i < 6 && !Params.catchUp1; i++) {
-            Play("wait 2.1");
-            JumpOnto(Stage1.Maki);
-        }
-        Assert.True(Params.catchUp1);
+        CatchMaki();
         Assert.Equal("WIN", Clip(Stage1.Player));
         Assert.Contains("sound Player Se/ActCutIn", Output.ToString());
         Assert.Contains("sound Maki Voice/Maki/Getting", Output.ToString());
@@ -105,6 +100,11 @@ public class JobTests : StageTest
         Assert.Contains("Se/ActTrapComp", Output.ToString());
         Play("wait 1");
         Assert.Equal(100, Params.life);
+
+        // Pressed again in the 0.3 s before the hole is set, X starts no second dig.
+        Play("hold 2.1 X", "wait 0.05", "hold 0.5 X", "wait 0.1");
+        Assert.Null(Find("TrapProgress(Clone)"));
+        Assert.Equal("STOP_DOWN", Clip(Stage1.Player));
     }
 
     [Fact]

@@ -60,6 +60,28 @@ public class RuleTests : StageTest
     }
 
     [Fact]
+    public void UnsetTargetNamesGiveTheDefaultGetAnimation()
+    {
+        Params.targetName1 = null;
+        CatchMaki();
+        Assert.Equal("MAKI", Clip(Find("GetAnim(Clone)")));
+    }
+
+    [Fact]
+    public void AWaypointNearestInAngleIsChosenAcrossUp()
+    {
+        Play("wait 2");
+        TargetAI maki = Stage1.Maki.GetComponent<TargetAI>();
+        maki.targetPoint = Find("TargetPoint5");
+        maki.targetPointBack = Find("TargetPoint2");
+        // Away from the player is 350 degrees: the point above is 10 off, the one to the left 80.
+        Put(Stage1.Player, 1.95f, 0.9f);
+        Put(Stage1.Maki, 1.8f, 1.8f);
+        Play("wait 0.05");
+        Assert.Equal("TargetPoint8", maki.targetPoint.name);
+    }
+
+    [Fact]
     public void ATargetSeesAheadFarAndBehindOnlyClose()
     {
         Play("wait 2");

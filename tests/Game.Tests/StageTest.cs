@@ -108,6 +108,17 @@ public abstract class StageTest : IDisposable
         Play("wait 0.4");
     }
 
+    /// <summary>After the whistle: jumps onto Maki until she is caught, at most six tries.</summary>
+    protected static void CatchMaki()
+    {
+        Play("wait 2", "hold 0.2 RightArrow");
+        for (int i = 0; i < 6 && !Params.catchUp1; i++) {
+            Play("wait 2.1");
+            JumpOnto(Stage1.Maki);
+        }
+        Assert.True(Params.catchUp1);
+    }
+
     /// <summary>After the whistle: picks up the Shovel and digs a hole at (1.4, 0.6), then steps off it.</summary>
     protected static GameObject DigHole()
     {
