@@ -20,7 +20,7 @@ public class CreateFieldTiles : MonoBehaviour {
     public float tileSize = 0.3985f;
 
     public void Create() {
-        if (spritePrefab == null || csvFile == null) {
+        if (spritePrefab == null || spritePrefab2 == null || csvFile == null) {
             return;
         }
 
@@ -33,7 +33,7 @@ public class CreateFieldTiles : MonoBehaviour {
             DestroyImmediate(child.gameObject);
         }
 
-        string[] lines = csvFile.text.Split(new char[] { '\n' });
+        string[] lines = csvFile.text.TrimEnd().Split(new char[] { '\n' });
 
         for (int y = 0; y < lines.Length; y++) {
             string[] elements = lines[y].Split(new char[] { ',' });

@@ -26,7 +26,7 @@ public class CreateFieldWalls : MonoBehaviour {
             DestroyImmediate(child.gameObject);
         }
 
-        string[] lines = csvFile.text.Split(new char[] { '\n' });
+        string[] lines = csvFile.text.TrimEnd().Split(new char[] { '\n' });
 
         for (int y = 0; y < lines.Length; y++) {
             string[] elements = lines[y].Split(new char[] { ',' });

@@ -204,7 +204,7 @@ public class LoopeLayer : MonoBehaviour
         GameObject copy = (GameObject) Instantiate(prefab);
         copy.transform.parent = loope.transform;
         copy.transform.localPosition = BASE_POS;
-        copy.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        copy.transform.localRotation = Quaternion.identity;
         copy.transform.localScale = new Vector3(0.8f, 0.8f, 1.0f);
 
         // The copy is for display only: no sound, physics or AI of its own.

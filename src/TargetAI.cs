@@ -489,9 +489,11 @@ public class TargetAI : BaseAI {
 	}
 	
 	private IEnumerator SetTrapDirection() {
-		// After 1 s, the current facing is saved and the creature faces up while setting; backDir
-		// restores it.
+		// After 1 s, if the trap is still being set, the current facing is saved and the creature
+		// faces up while setting; backDir restores it.
 		yield return new WaitForSeconds(1.0f);
+		if (!trapping)
+			yield break;
 		backDir = direction;
 		direction = 0;
 	}
@@ -619,7 +621,7 @@ public class TargetAI : BaseAI {
 	/// 水飲みSEをやめる
 	/// </summary>
 	private void StopRecoverySe() {
-		if (gameObject.audio.isPlaying) {
+		if (gameObject.audio.isPlaying && gameObject.audio.loop) {
 			gameObject.audio.loop = false;
 			gameObject.audio.Stop();
 		}
@@ -631,6 +633,7 @@ public class TargetAI : BaseAI {
 	private void PlayFindSe() {
 		AudioClip vol = (AudioClip)Resources.Load("Se/ActPlayerIn");
 		gameObject.audio.clip = vol;
+		gameObject.audio.loop = false;
 		gameObject.audio.volume = 0.5f;
 		gameObject.audio.Play();
 		
