@@ -34,27 +34,27 @@ public class BaseAI : BaseMotion {
 			tpv.y = 0;
 		
 		// Directions run clockwise from up: 0 up, 2 right, 4 down, 6 left, odd values diagonal. If
-		// both axes snap to zero, dir stays -1 and there is no move this frame.
-		int dir = -1;
+		// both axes snap to zero, dir stays DIR_NONE and there is no move this frame.
+		int dir = DIR_NONE;
 		if (tpv.x == 0 && tpv.y > 0)		// 上
-			dir = 0;
+			dir = DIR_UP;
 		else if (tpv.x > 0 && tpv.y == 0)	// 右
-			dir = 2;
+			dir = DIR_RIGHT;
 		else if (tpv.x == 0 && tpv.y < 0)	// 下
-			dir = 4;
+			dir = DIR_DOWN;
 		else if (tpv.x < 0 && tpv.y == 0)	// 左
-			dir = 6;
+			dir = DIR_LEFT;
 		else if (tpv.x > 0 && tpv.y > 0)	// 右上
-			dir = 1;
+			dir = DIR_RIGHT_UP;
 		else if (tpv.x > 0 && tpv.y < 0)	// 右下
-			dir = 3;
+			dir = DIR_RIGHT_DOWN;
 		else if (tpv.x < 0 && tpv.y < 0)	// 左下
-			dir = 5;
+			dir = DIR_LEFT_DOWN;
 		else if (tpv.x < 0 && tpv.y > 0)	// 左上
-			dir = 7;
+			dir = DIR_LEFT_UP;
 		
 		// 移動
-		if (dir != -1)
+		if (dir != DIR_NONE)
 			Move(dir, running);
 	}
 	
@@ -66,7 +66,7 @@ public class BaseAI : BaseMotion {
 		// 次の値を返す
 		Navigator nav = (Navigator)targetPoint.GetComponent("Navigator");
 		// Slots keep Navigator order, and unset slots stay null. The caller skips the nulls.
-		GameObject[] list = new GameObject[8];
+		GameObject[] list = new GameObject[Navigator.TargetPointCount];
 		list[0] = nav.targetPoint1;
 		list[1] = nav.targetPoint2;
 		list[2] = nav.targetPoint3;

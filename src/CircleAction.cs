@@ -35,31 +35,31 @@ public class CircleAction : MonoBehaviour {
                 // Direction 0 is +y, and the directions then go clockwise in 45-degree steps. Any
                 // other value leaves the position unchanged.
                 switch (this.direction) {
-                case 0:
+                case BaseMotion.DIR_UP:
                     pos.y += length;
                     break;
-                case 1:
+                case BaseMotion.DIR_RIGHT_UP:
                     pos.x += length / Mathf.Sqrt(2);
                     pos.y += length / Mathf.Sqrt(2);
                     break;
-                case 2:
+                case BaseMotion.DIR_RIGHT:
                     pos.x += length;
                     break;
-                case 3:
+                case BaseMotion.DIR_RIGHT_DOWN:
                     pos.x += length / Mathf.Sqrt(2);
                     pos.y -= length / Mathf.Sqrt(2);
                     break;
-                case 4:
+                case BaseMotion.DIR_DOWN:
                     pos.y -= length;
                     break;
-                case 5:
+                case BaseMotion.DIR_LEFT_DOWN:
                     pos.x -= length / Mathf.Sqrt(2);
                     pos.y -= length / Mathf.Sqrt(2);
                     break;
-                case 6:
+                case BaseMotion.DIR_LEFT:
                     pos.x -= length;
                     break;
-                case 7:
+                case BaseMotion.DIR_LEFT_UP:
                     pos.x -= length / Mathf.Sqrt(2);
                     pos.y += length / Mathf.Sqrt(2);
                     break;

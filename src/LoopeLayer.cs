@@ -266,11 +266,11 @@ public class LoopeLayer : MonoBehaviour
     private bool IsLoopeMotion(TargetAI targetAI)
     {
         int mot = targetAI.GetMotion();
-        if (mot == 24 || mot == 23 || mot == 25)
+        if (mot == TargetAI.TRAP || mot == TargetAI.FALL || mot == TargetAI.FIND)
         {
             return true;
         }
-        if (16 <= mot && mot <= 21)
+        if (BaseMotion.DAMAGE_RIGHT_UP <= mot && mot <= BaseMotion.DAMAGE_LEFT_UP)
         {
             return true;
         }

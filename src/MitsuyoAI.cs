@@ -143,7 +143,7 @@ public class MitsuyoAI : BaseAI {
 			}
 			
 			// search
-			if (motion < 16 || 21 < motion) {
+			if (motion < DAMAGE_RIGHT_UP || DAMAGE_LEFT_UP < motion) {
 				if (motion != FALL) {
 					PlaySearchVoice();
 					PlayMotion(SEARCH);
@@ -168,7 +168,7 @@ public class MitsuyoAI : BaseAI {
 	/// </summary>
 	/// <returns>ture:無視、false:有効</returns>
 	private bool IsIgnoreMotion() {
-		return 16 <= motion;
+		return DAMAGE_RIGHT_UP <= motion;
 	}
 	
 	/// <summary>

@@ -87,7 +87,7 @@ public class PlayerAI : BaseAI
 	/// </summary>
 	/// <returns>ture:無視、false:有効</returns>
 	private bool IsIgnoreMotion() {
-		return 16 <= motion;
+		return DAMAGE_RIGHT_UP <= motion;
 	}
 	
 	/// <summary>

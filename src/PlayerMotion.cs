@@ -739,13 +739,13 @@ public class PlayerMotion : BaseMotion , ButtonEventListener , JoystickEventList
 	private bool IsIgnoreMotion() {
 		// Motions 16 through WIN (30) block joystick input; this covers damage, jump, fall, trap
 		// and win.
-		return 16 <= motion && motion <= WIN;
+		return DAMAGE_RIGHT_UP <= motion && motion <= WIN;
 	}
 	
 	/** ダメージ中かを返します */
 	private bool IsDamaging() {
 		// Damage motions are 16 to 21 plus FALL; TRAP is not damage, so B can still be released.
-		return ( 16 <= motion && motion <= 21) || motion == FALL;
+		return ( DAMAGE_RIGHT_UP <= motion && motion <= DAMAGE_LEFT_UP) || motion == FALL;
 	}
 	
 	/** ジャンプで着地中かを返します */

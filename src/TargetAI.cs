@@ -77,7 +77,7 @@ public class TargetAI : BaseAI {
 	private int trapId;
 	
 	// 前回の向き
-	private int backDir = 4;
+	private int backDir = DIR_DOWN;
 	
 	// 会得フラグ
 	private bool catchUp = false;
@@ -338,7 +338,7 @@ public class TargetAI : BaseAI {
 			
 			// モーション再生後は、プレイヤーが来たら追いかけられるよう
 			// 正面を向く必要がある
-			direction = 4;
+			direction = DIR_DOWN;
 			
 			// 回復エフェクト
 			GameObject eff = (GameObject) Instantiate(recoveryEffect);
@@ -408,29 +408,29 @@ public class TargetAI : BaseAI {
 		bool flag = false;
 		// 正面のモーション
 		switch (direction) {
-		case 0:
+		case DIR_UP:
 			// Facing up, both 0 and 360 are checked so angles near either end of the circle count.
 			flag = IsInAngle(angle, 0) || IsInAngle(angle, 360);
 			break;
-		case 1:
+		case DIR_RIGHT_UP:
 			flag = IsInAngle(angle, 45);
 			break;
-		case 2:
+		case DIR_RIGHT:
 			flag = IsInAngle(angle, 90);
 			break;
-		case 3:
+		case DIR_RIGHT_DOWN:
 			flag = IsInAngle(angle, 135);
 			break;
-		case 4:
+		case DIR_DOWN:
 			flag = IsInAngle(angle, 180);
 			break;
-		case 5:
+		case DIR_LEFT_DOWN:
 			flag = IsInAngle(angle, 225);
 			break;
-		case 6:
+		case DIR_LEFT:
 			flag = IsInAngle(angle, 270);
 			break;
-		case 7:
+		case DIR_LEFT_UP:
 			flag = IsInAngle(angle, 315);
 			break;
 		}
@@ -495,7 +495,7 @@ public class TargetAI : BaseAI {
 		if (!trapping)
 			yield break;
 		backDir = direction;
-		direction = 0;
+		direction = DIR_UP;
 	}
 
 	/// <summary>
@@ -503,7 +503,7 @@ public class TargetAI : BaseAI {
 	/// </summary>
 	/// <returns>ture:無視、false:有効</returns>
 	private bool IsIgnoreMotion() {
-		return 16 <= motion;
+		return DAMAGE_RIGHT_UP <= motion;
 	}
 	
 	/// <summary>
