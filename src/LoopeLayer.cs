@@ -34,7 +34,7 @@ public class LoopeLayer : MonoBehaviour
     protected void Start()
     {
         // The aspect ratio and corner angle pick which screen edge a marker sits on.
-        dispRatio = (float)Screen.width / (float)Screen.height;
+        dispRatio = (float)Screen.width / Screen.height;
         dispAngle = MathUtil.GetAngle(Screen.width, Screen.height) - 180;
 
         ai1 = (TargetAI)target1.GetComponent("TargetAI");

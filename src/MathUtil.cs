@@ -10,7 +10,7 @@ public class MathUtil {
 	
 	/** 度数法をラジアン */
 	public static float DigToRad(float digree) {
-		return (float)(Mathf.PI * digree / 180);
+		return Mathf.PI * digree / 180;
 	}
 	
 	/** 軸の角度を返却するユーティリティメソッド。
@@ -33,7 +33,7 @@ public class MathUtil {
 	public static float GetDistance(GameObject obj1, GameObject obj2) {
 		// Ignores z and compares world positions on the x-y plane only.
 		return Vector2.Distance(
-				(Vector2)obj1.transform.position, (Vector2)obj2.transform.position
+				obj1.transform.position, obj2.transform.position
 		);
 	}
 	

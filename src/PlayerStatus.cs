@@ -80,7 +80,7 @@ public class PlayerStatus : MonoBehaviour {
 			// Counts life in whole tenths of the maximum, truncated. For example, life 45 of 100
 			// gives 4.5, which becomes 4, so the first segment uses lifeId2 and the other two use
 			// lifeId3.
-			int Num = (int)((float)Params.life / (float)Config.PLAYER_LIFE * (float)10);
+			int Num = (int)((float)Params.life / Config.PLAYER_LIFE * 10);
 			
 			// Each segment steps lifeId1, then lifeId2, then lifeId3, then hidden. The rightmost
 			// segment steps first.

@@ -352,7 +352,7 @@ public class TargetAI : BaseAI {
 			targetPointEnter = targetPoint;
 		
 		} else if (IsItem(tg)) {
-			ItemAction action = (ItemAction) GetItemAction(tg);
+			ItemAction action = GetItemAction(tg);
 			if (action != null && action.IsEnabled()) {
 				// The item becomes the last enabled item touched.
 				item = tg;

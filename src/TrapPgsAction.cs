@@ -39,7 +39,7 @@ public class TrapPgsAction : MonoBehaviour {
             if (nowTime >= endTime) {
                 nowTime = endTime;
             }
-            pgs.scale = new Vector3(1, (float)nowTime / (float)endTime, 1);
+            pgs.scale = new Vector3(1, nowTime / endTime, 1);
         }
 
     }
