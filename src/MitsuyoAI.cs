@@ -252,8 +252,8 @@ public class MitsuyoAI : BaseAI {
 		// Skipped while any clip is playing or after failure, so it never cuts off another line.
 		if (!gameObject.audio.isPlaying && !Params.failed) {
 			// Picks Move1 to Move3.
-			AudioClip vol = (AudioClip) Resources.Load("Voice/Mitsuyo/Move" + Random.Range(1, 4));
-			gameObject.audio.clip = vol;
+			AudioClip clip = (AudioClip) Resources.Load("Voice/Mitsuyo/Move" + Random.Range(1, 4));
+			gameObject.audio.clip = clip;
 			gameObject.audio.Play();
 		}
 	}
@@ -264,8 +264,8 @@ public class MitsuyoAI : BaseAI {
 	public void PlaySignalVoice() {
 		if (!gameObject.audio.isPlaying && !Params.failed) {
 			// Picks Signal1 to Signal6.
-			AudioClip vol = (AudioClip) Resources.Load("Voice/Mitsuyo/Signal" + Random.Range(1, 7));
-			gameObject.audio.clip = vol;
+			AudioClip clip = (AudioClip) Resources.Load("Voice/Mitsuyo/Signal" + Random.Range(1, 7));
+			gameObject.audio.clip = clip;
 			gameObject.audio.Play();
 		}
 	}
@@ -281,8 +281,8 @@ public class MitsuyoAI : BaseAI {
 		// After 3 s the dash voice plays even over other audio.
 		yield return new WaitForSeconds(3.0f);
 
-		AudioClip vol = (AudioClip) Resources.Load("Voice/Mitsuyo/Dush");
-		gameObject.audio.clip = vol;
+		AudioClip clip = (AudioClip) Resources.Load("Voice/Mitsuyo/Dush");
+		gameObject.audio.clip = clip;
 		gameObject.audio.Play();
 		
 		// マジほにゃフラグを立てる
@@ -294,8 +294,8 @@ public class MitsuyoAI : BaseAI {
 	/// </summary>
 	private void PlayGetVoice() {
 		// Picks Get1 to Get4.
-		AudioClip vol = (AudioClip) Resources.Load("Voice/Mitsuyo/Get" + Random.Range(1, 5));
-		gameObject.audio.clip = vol;
+		AudioClip clip = (AudioClip) Resources.Load("Voice/Mitsuyo/Get" + Random.Range(1, 5));
+		gameObject.audio.clip = clip;
 		gameObject.audio.Play();
 	}
 }

@@ -701,13 +701,13 @@ public class PlayerMotion : BaseMotion , ButtonEventListener , JoystickEventList
 			if(!Config.INVINCIBLE) {
 			
 				// キャラクターの位置を罠の位置に合わせる
-				Vector3 trapXAxis = obj.transform.localPosition;
-				Vector3 yourYAxisPower = gameObject.transform.localPosition;
-				yourYAxisPower.x = trapXAxis.x;
-				yourYAxisPower.y = trapXAxis.y;
+				Vector3 trapPos = obj.transform.localPosition;
+				Vector3 playerPos = gameObject.transform.localPosition;
+				playerPos.x = trapPos.x;
+				playerPos.y = trapPos.y;
 				// Snaps x and y onto the trap and keeps z, so the player's depth order does not
 				// change.
-				gameObject.transform.localPosition = yourYAxisPower;
+				gameObject.transform.localPosition = playerPos;
 			
 				// 落とし穴の罠は落下モーションになる
 				if(IsTrapHole(obj)) {

@@ -87,14 +87,14 @@ public class TargetAI : BaseAI {
 	
 	// Use this for initialization
 	protected void Awake () {
-		// ターゲットの有無
-		bool targetExists = player == null;
+		// プレイヤーの有無
+		bool noPlayer = player == null;
 		// 透明ならコンポーネントが生成されない仕様を継承するため、非表示対応
 		if (!Config.TARGET_VISIBLE)
 			gameObject.SetActiveRecursively(false);
 			
 		speed *= Config.TARGET_SPEED;
-		if (!targetExists)
+		if (!noPlayer)
 			playerMotion = (PlayerMotion) player.GetComponent("PlayerMotion");
 		
 		// ライフ表示スプライトを探す
@@ -108,13 +108,13 @@ public class TargetAI : BaseAI {
 			}
 		}
 		// Without a player set, the gauge is hidden and OnTriggerEnter returns early.
-		if (targetExists) {
+		if (noPlayer) {
 			// デバグ用に止めています。
 			lifeSprite.renderer.enabled = false;
 		}
 					
 		// アプリグローバルにオブジェクトの名前を登録するのよ（メッセージボードで参照するため）
-		if (!targetExists) {
+		if (!noPlayer) {
 			// Any number but 2 writes the first name slot.
 			if (no == 2)
 				Params.targetName2 = gameObject.name.ToUpper();
@@ -609,8 +609,8 @@ public class TargetAI : BaseAI {
 	/// 水飲みSE
 	/// </summary>
 	private void PlayRecoverySe() {
-		AudioClip vol = (AudioClip)Resources.Load("Se/ActRecovery");
-		gameObject.audio.clip = vol;
+		AudioClip clip = (AudioClip)Resources.Load("Se/ActRecovery");
+		gameObject.audio.clip = clip;
 		// Loops until StopRecoverySe clears the flag.
 		gameObject.audio.loop = true;
 		gameObject.audio.volume = 0.5f;
@@ -631,8 +631,8 @@ public class TargetAI : BaseAI {
 	/// 発見SE
 	/// </summary>
 	private void PlayFindSe() {
-		AudioClip vol = (AudioClip)Resources.Load("Se/ActPlayerIn");
-		gameObject.audio.clip = vol;
+		AudioClip clip = (AudioClip)Resources.Load("Se/ActPlayerIn");
+		gameObject.audio.clip = clip;
 		gameObject.audio.loop = false;
 		gameObject.audio.volume = 0.5f;
 		gameObject.audio.Play();
@@ -687,8 +687,8 @@ public class TargetAI : BaseAI {
 	/// </summary>
 	private void PlayDamageVoice() {
 		// The clip folder must match the object's name.
-		AudioClip vol = (AudioClip)Resources.Load("Voice/" + gameObject.name + "/Damage");
-		gameObject.audio.clip = vol;
+		AudioClip clip = (AudioClip)Resources.Load("Voice/" + gameObject.name + "/Damage");
+		gameObject.audio.clip = clip;
 		gameObject.audio.loop = false;
 		gameObject.audio.volume = 0.8f;
 		gameObject.audio.Play();
@@ -698,8 +698,8 @@ public class TargetAI : BaseAI {
 	/// 会得ボイス
 	/// </summary>
 	private void PlayGettingVoice() {
-		AudioClip vol = (AudioClip)Resources.Load("Voice/" + gameObject.name + "/Getting");
-		gameObject.audio.clip = vol;
+		AudioClip clip = (AudioClip)Resources.Load("Voice/" + gameObject.name + "/Getting");
+		gameObject.audio.clip = clip;
 		gameObject.audio.loop = false;
 		gameObject.audio.volume = 0.8f;
 		gameObject.audio.Play();
@@ -709,8 +709,8 @@ public class TargetAI : BaseAI {
 	/// 逃げ切りボイス
 	/// </summary>
 	private void PlaySuccessVoice() {
-		AudioClip vol = (AudioClip)Resources.Load("Voice/" + gameObject.name + "/Success");
-		gameObject.audio.clip = vol;
+		AudioClip clip = (AudioClip)Resources.Load("Voice/" + gameObject.name + "/Success");
+		gameObject.audio.clip = clip;
 		gameObject.audio.loop = false;
 		gameObject.audio.volume = 0.8f;
 		gameObject.audio.Play();
